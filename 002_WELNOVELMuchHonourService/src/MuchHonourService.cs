@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Net.NetworkInformation;
+using System.ServiceProcess;
+using System.Timers;
+using System.Diagnostics;
+using System.Threading;
+using WELNOVEL.MuchHonourCore.Core;
+using WELNOVEL.MuchHonourCore.Core.DataAccess;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using StructureMap;
+using WELNOVEL.MuchHonourCore.Core.DataAccess.Impl;
+
+namespace WELNOVEL.MuchHonourService
+{
+    public class MuchHonourService : ServiceBase
+    {
+        public static ReaderWriterLock Lock = new ReaderWriterLock();
+        private System.ComponentModel.IContainer components;
+        protected IConfiguration _configuration;
+        private System.Timers.Timer _timerPassFreeLoveTo;
+        private bool isChecking;
+
+        public MuchHonourService()
+        {
+            InitializeComponent();
+
+            ObjectFactory.Initialize(x =>
+            {
+                x.UseDefaultStructureMapConfigFile = false;
+                x.AddConfigurationFromXmlFile("StructureMap.config");
+            });
+
+            _configuration = ObjectFactory.GetInstance<IConfiguration>();
+
+            string exePath = Path.Combine(Environment.CurrentDirectory, "WELNOVEL.MuchHonourService.exe");
+            Configuration exeConfig = ConfigurationManager.OpenExeConfiguration(exePath);
+
+            // The interval setting is in seconds and is scaled to milliseconds; Convert.ToInt16
+            // caps it at 32767 seconds.
+            _timerPassFreeLoveTo = new System.Timers.Timer(Convert.ToInt16(ConfigurationManager.AppSettings.Get("TickPassGreatFreeLoveToTimer_Seconds")) * 1000);
+            _timerPassFreeLoveTo.Elapsed += new ElapsedEventHandler(_timerPassFreeLoveTo_Tick);
+        }
+
+        protected override void OnStart(string[] args)
+        {
+            _timerPassFreeLoveTo.Start();
+        }
+
+        protected override void OnStop()
+        {
+            _timerPassFreeLoveTo.Stop();
+        }
+
+        protected override void OnShutdown()
+        {
+            base.OnShutdown();
+
+            _timerPassFreeLoveTo.Stop();
+        }
+
+        private void _timerPassFreeLoveTo_Tick(object sender, EventArgs e)
+        {
+            if (isConnectionAvailable())
+            {
+                // The reader lock guards the isChecking read; it is released before the writer
+                // lock is taken, because a thread holding a reader lock cannot simply take the
+                // writer lock.
+                Lock.AcquireReaderLock(Timeout.Infinite);
+
+                if (!isChecking)
+                {
+                    Lock.ReleaseReaderLock();
+
+                    Lock.AcquireWriterLock(Timeout.Infinite);
+
+                    // Set before the worker starts, so later ticks skip while a pass is still
+                    // running.
+                    isChecking = true;
+
+                    Lock.ReleaseWriterLock();
+
+                    // The pass runs on its own thread so the timer callback returns at once.
+                    var _workerThread = new Thread(DoPassFreeTo);
+                    _workerThread.Name = "DoPassFreeTo";
+                    _workerThread.Priority = ThreadPriority.BelowNormal;
+                    _workerThread.Start();
+                }
+                else
+                    Lock.ReleaseReaderLock();
+            }
+        }
+
+        protected void DoPassFreeTo()
+        {
+            try
+            {
+                Connection connection = new Connection();
+                IAccountRepository accountRepo = ObjectFactory.GetInstance<IAccountRepository>();
+                IEmail email = ObjectFactory.GetInstance<IEmail>();
+                IList<WELNOVEL.MuchHonourCore.Core.Domain.account> LBs = accountRepo.GetAccountsByIsBall();
+
+                long accCount = accountRepo.GetAllAccountsCount();
+
+                // Target holder count is one per hundred accounts plus one: for example, 250
+                // accounts give 250 / 100 + 1 = 3.
+                long comparer = accCount / 100 + 1;
+
+                if (LBs.Count <= comparer || comparer == 0)
+                {
+                    int limit = (int)comparer;
+                    // The bound is inclusive, so it runs limit - LBs.Count + 1 times: with a
+                    // target of 3 and 1 holder, it picks 3 new holders.
+                    for (int i = 0; i <= limit - LBs.Count; i++)
+                    {
+                        using (WELNOVEL.MuchHonourCore.Core.Domain.MuchHonourDataContext dc = connection.GetContext())
+                        {
+                            IEnumerable<WELNOVEL.MuchHonourCore.Core.Domain.account> allAccounts = from a in dc.accounts
+                                                                                              where a.IsBall == 0 && a.IsDeleted == 0
+                                                                                              select a;
+
+                            int max = allAccounts.Count();
+                            // Next(max) returns a value from 0 to max - 1, so Skip lands on an
+                            // existing row whenever max is at least 1.
+                            int next = new Random().Next(max);
+
+                            var newLB = allAccounts.Skip(next).FirstOrDefault();
+
+                            newLB.IsBall = 1;
+                            newLB.RecvBallDate = DateTime.Now;
+
+                            accountRepo.SaveAccount(newLB);
+
+                            email.SendIsBallNotification(newLB.Email);
+                        }
+                    }
+                }
+
+                foreach (var account in LBs)
+                {
+                    var LBDate = account.RecvBallDate;
+
+                    // A holder has expired once RecvBallDate is more than the allowed number of
+                    // hours before now.
+                    if (account.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(_configuration.PassGreatFreeLoveToTimeAllowed_Hours)))
+                    {
+                        using (WELNOVEL.MuchHonourCore.Core.Domain.MuchHonourDataContext dc = connection.GetContext())
+                        {
+                            IEnumerable<WELNOVEL.MuchHonourCore.Core.Domain.account> allAccounts = from a in dc.accounts
+                                                                                              where a.IsBall == 0 && a.IsDeleted == 0 && a.AccountID != account.AccountID
+                                                                                              select a;
+                            int max = allAccounts.Count();
+                            int next = new Random().Next(max);
+
+                            var newLB = allAccounts.Skip(next).FirstOrDefault();
+
+                            newLB.IsBall = 1;
+                            newLB.RecvBallDate = DateTime.Now;
+
+                            // The new holder is saved before the old one is cleared, so at least
+                            // one holder exists between the two saves.
+                            accountRepo.SaveAccount(newLB);
+
+                            email.SendIsBallNotification(account, newLB.Email);
+
+                            account.IsBall = 0;
+                            accountRepo.SaveAccount(account);
+
+                            email.SendIsBallExpiredNotification(account.Email);
+
+                            EventLog log = new EventLog();
+                            string message = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " + newLB.Username + "(ID: " + newLB.AccountID + ") at " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
+                            log.Source = "MuchHonourService";
+                            log.WriteEntry(message);
+                        }
+                    }
+                }
+            }
+            catch (Exception) { }
+            finally
+            {
+                // Always clears isChecking, even when the pass throws, so later ticks can start a
+                // new pass.
+                Lock.AcquireWriterLock(Timeout.Infinite);
+
+                isChecking = false;
+
+                Lock.ReleaseWriterLock();
+            }
+        }
+
+        protected bool isConnectionAvailable()
+        {
+            bool retVal = false;
+            Ping ping = new Ping();
+
+            try
+            {
+                // Waits at most 10 ms for a reply; any failure or exception counts as no
+                // connection.
+                PingReply reply = ping.Send("google.com", 10);
+                if (reply.Status.ToString().ToLower() == "success")
+                    retVal = true;
+            }
+            catch (Exception)
+            {
+                retVal = false;
+            }
+
+            return retVal;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.CanShutdown = true;
+            this.ServiceName = "MuchHonourService";
+        }
+    }
+}

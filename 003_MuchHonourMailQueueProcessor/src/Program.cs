@@ -1,0 +1,23 @@
+using System;
+using StructureMap;
+using WELNOVEL.MuchHonourCore.Core.Impl;
+using WELNOVEL.MuchHonourCore.Core;
+
+namespace MuchHonourMailQueueProcessor
+{
+    public class Program
+    {
+        private static void Main(string[] args)
+        {
+            // Registers this DBMailService instance as the IEmailService default, so the
+            // GetInstance call below resolves to it.
+            ObjectFactory.Inject(typeof(IEmailService), new DBMailService());
+            IEmailService emailService = ObjectFactory.GetInstance<IEmailService>();
+            emailService.ProcessEmails();
+            ObjectFactory.ResetDefaults();
+
+            // Keeps the console window open until Enter is pressed.
+            Console.ReadLine();
+        }
+    }
+}
