@@ -5,13 +5,13 @@ using System.ServiceProcess;
 using System.Timers;
 using System.Diagnostics;
 using System.Threading;
-using WELNOVEL.MuchHonourCore.Core;
-using WELNOVEL.MuchHonourCore.Core.DataAccess;
+using WELNOVEL.GreatFreeLoveTooCore.Core;
+using WELNOVEL.GreatFreeLoveTooCore.Core.DataAccess;
 using System.Configuration;
 using System.IO;
 using System.Linq;
 using StructureMap;
-using WELNOVEL.MuchHonourCore.Core.DataAccess.Impl;
+using WELNOVEL.GreatFreeLoveTooCore.Core.DataAccess.Impl;
 
 namespace WELNOVEL.MuchHonourService
 {
@@ -100,7 +100,7 @@ namespace WELNOVEL.MuchHonourService
                 Connection connection = new Connection();
                 IAccountRepository accountRepo = ObjectFactory.GetInstance<IAccountRepository>();
                 IEmail email = ObjectFactory.GetInstance<IEmail>();
-                IList<WELNOVEL.MuchHonourCore.Core.Domain.account> LBs = accountRepo.GetAccountsByIsBall();
+                IList<WELNOVEL.GreatFreeLoveTooCore.Core.Domain.account> LBs = accountRepo.GetAccountsByIsBall();
 
                 long accCount = accountRepo.GetAllAccountsCount();
 
@@ -115,9 +115,9 @@ namespace WELNOVEL.MuchHonourService
                     // target of 3 and 1 holder, it picks 3 new holders.
                     for (int i = 0; i <= limit - LBs.Count; i++)
                     {
-                        using (WELNOVEL.MuchHonourCore.Core.Domain.MuchHonourDataContext dc = connection.GetContext())
+                        using (WELNOVEL.GreatFreeLoveTooCore.Core.Domain.GreatFreeLoveTooDataContext dc = connection.GetContext())
                         {
-                            IEnumerable<WELNOVEL.MuchHonourCore.Core.Domain.account> allAccounts = from a in dc.accounts
+                            IEnumerable<WELNOVEL.GreatFreeLoveTooCore.Core.Domain.account> allAccounts = from a in dc.accounts
                                                                                               where a.IsBall == 0 && a.IsDeleted == 0
                                                                                               select a;
 
@@ -146,9 +146,9 @@ namespace WELNOVEL.MuchHonourService
                     // hours before now.
                     if (account.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(_configuration.PassGreatFreeLoveToTimeAllowed_Hours)))
                     {
-                        using (WELNOVEL.MuchHonourCore.Core.Domain.MuchHonourDataContext dc = connection.GetContext())
+                        using (WELNOVEL.GreatFreeLoveTooCore.Core.Domain.GreatFreeLoveTooDataContext dc = connection.GetContext())
                         {
-                            IEnumerable<WELNOVEL.MuchHonourCore.Core.Domain.account> allAccounts = from a in dc.accounts
+                            IEnumerable<WELNOVEL.GreatFreeLoveTooCore.Core.Domain.account> allAccounts = from a in dc.accounts
                                                                                               where a.IsBall == 0 && a.IsDeleted == 0 && a.AccountID != account.AccountID
                                                                                               select a;
                             int max = allAccounts.Count();

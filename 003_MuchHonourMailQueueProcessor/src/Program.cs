@@ -1,7 +1,7 @@
 using System;
 using StructureMap;
-using WELNOVEL.MuchHonourCore.Core.Impl;
-using WELNOVEL.MuchHonourCore.Core;
+using WELNOVEL.GreatFreeLoveTooCore.Core.Impl;
+using WELNOVEL.GreatFreeLoveTooCore.Core;
 
 namespace MuchHonourMailQueueProcessor
 {

@@ -1,6 +1,6 @@
 using StructureMap;
-using WELNOVEL.BelroVex.Core;
-using WELNOVEL.BelroVex.Core.Impl;
+using WELNOVEL.GreatFreeLoveTooCore.Core;
+using WELNOVEL.GreatFreeLoveTooCore.Core.Impl;
 
 namespace WelteDex
 {

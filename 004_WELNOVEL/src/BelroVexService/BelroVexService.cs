@@ -10,10 +10,10 @@ using System.ServiceProcess;
 using System.Threading;
 using System.Configuration;
 using System.IO;
-using WELNOVEL.BelroVex.Core;
-using WELNOVEL.BelroVex.Core.DataAccess;
-using WELNOVEL.BelroVex.Core.DataAccess.Impl;
-using WELNOVEL.BelroVex.Core.Domain;
+using WELNOVEL.GreatFreeLoveTooCore.Core;
+using WELNOVEL.GreatFreeLoveTooCore.Core.DataAccess;
+using WELNOVEL.GreatFreeLoveTooCore.Core.DataAccess.Impl;
+using WELNOVEL.GreatFreeLoveTooCore.Core.Domain;
 using StructureMap;
 using StructureMap.Configuration.DSL;
 
@@ -133,13 +133,13 @@ namespace WELNOVEL.BelroVexService
                 // if not enough, add more
                 if (accounts.Count <= count || count == 0)
                 {
-                    using (BelroVexDataContext ctx = connection.GetContext())
+                    using (GreatFreeLoveTooDataContext ctx = connection.GetContext())
                     {
                         // With 1 holder and count 3 the loop runs for i = 0, 1 and 2, adding three
                         // accounts, so the total goes one past count.
                         for (int i = 0; i <= (count - accounts.Count); i++)
                         {
-                            IQueryable<account> tempAccounts = ctx.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == false);
+                            IQueryable<account> tempAccounts = ctx.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == 0);
                             int tempCount = tempAccounts.Count();
                             // A new Random each pass is seeded from the clock, so passes close
                             // together can pick the same index.
@@ -178,11 +178,11 @@ namespace WELNOVEL.BelroVexService
                     if (acc.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(_configuration.PassGreatFreeLoveToTimeAllowed_Hours)))
                     {
                         // change to someone else
-                        using (BelroVexDataContext ctx = connection.GetContext())
+                        using (GreatFreeLoveTooDataContext ctx = connection.GetContext())
                         {
                             // The current holder is left out so the ball always goes to a
                             // different account.
-                            IQueryable<account> tempAccounts = ctx.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == false && a.AccountID != acc.AccountID);
+                            IQueryable<account> tempAccounts = ctx.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == 0 && a.AccountID != acc.AccountID);
                             int tempCount = tempAccounts.Count();
 
                             Random tran = new Random();

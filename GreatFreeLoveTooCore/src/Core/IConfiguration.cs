@@ -1,0 +1,7 @@
+namespace WELNOVEL.GreatFreeLoveTooCore.Core
+{
+    public interface IConfiguration
+    {
+        int PassGreatFreeLoveToTimeAllowed_Hours { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WELNOVEL.GreatFreeLoveTooCore.Core
+{
+    public interface IEmailService
+    {
+        void ProcessEmails();
+    }
+}
