@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LinqToDB;
+using LinqToDB.Data;
+using WELNOVEL.GreatFreeLoveTooCore.Core.DataAccess.Impl;
+using WELNOVEL.GreatFreeLoveTooCore.Core.Domain;
+using WELNOVEL.GreatFreeLoveTooCore.Core.Impl;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class ServiceTests
+    {
+        // Each runs the service's own pass as its timer does, after the service's own constructor.
+        private class MuchHonourService : WELNOVEL.MuchHonourService.MuchHonourService
+        {
+            public void Pass() { DoPassFreeTo(); }
+        }
+
+        private class BelroVexService : WELNOVEL.BelroVexService.BelroVexService
+        {
+            public void Pass() { DoPassFreeTo(); }
+        }
+
+        private class GreatFreeLoveTooService : WELNOVEL.GreatFreeLoveTooService.GreatFreeLoveTooService
+        {
+            public void Pass() { DoPassFreeTo(); }
+        }
+
+        [Fact]
+        public void MuchHonourServicePassesTheExpiredBall()
+        {
+            AssertPass(() => new MuchHonourService().Pass());
+        }
+
+        [Fact]
+        public void BelroVexServicePassesTheExpiredBall()
+        {
+            AssertPass(() => new BelroVexService().Pass());
+        }
+
+        [Fact]
+        public void GreatFreeLoveTooServicePassesTheExpiredBall()
+        {
+            AssertPass(() => new GreatFreeLoveTooService().Pass());
+        }
+
+        [Fact]
+        public void PassedOnNotificationNamesThePreviousHolder()
+        {
+            Database.Clear();
+            new DBEmail().SendIsBallNotification(new account { Username = "oldholder" }, "new@example.com");
+
+            using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
+            {
+                emailqueue mail = context.emailqueues.Single();
+                Assert.Equal("new@example.com", mail.ToAddress);
+                Assert.Contains("oldholder", mail.Body);
+            }
+        }
+
+        // 250 accounts and one holder since three days: 250 / 100 + 1 = 3 more holders are picked,
+        // the old ball goes to a fourth, and each of them and the old holder gets one mail.
+        private static void AssertPass(Action pass)
+        {
+            account old;
+            using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
+            {
+                Database.Clear();
+                context.BulkCopy(Enumerable.Range(1, 250).Select(i => new account { Username = "user" + i, Email = "user" + i + "@example.com" }));
+                old = context.accounts.First();
+                old.IsBall = 1;
+                old.RecvBallDate = DateTime.Now.AddDays(-3);
+                context.Update(old);
+            }
+
+            pass();
+
+            using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
+            {
+                List<account> holders = context.accounts.Where(a => a.IsBall == 1).ToList();
+                Assert.Equal(4, holders.Count);
+                Assert.DoesNotContain(holders, a => a.AccountID == old.AccountID);
+                IEnumerable<string> expected = holders.Select(a => a.Email).Concat(new[] { old.Email }).OrderBy(e => e);
+                Assert.Equal(expected, context.emailqueues.Select(m => m.ToAddress).ToList().OrderBy(e => e));
+            }
+        }
+    }
+}
