@@ -42,7 +42,7 @@ namespace Backend.Tests
         {
             Database.Clear();
             Queue("carol@example.com", "Hello Carol");
-            // The program's .config with the SMTP port moved to one where no server listens.
+            // The tests' .config with the SMTP port moved to one where no server listens.
             AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
             string config = File.ReadAllText(setup.ConfigurationFile).Replace("port=\"2525\"", "port=\"2\"");
             setup.ConfigurationFile = Path.GetTempFileName();
@@ -50,6 +50,7 @@ namespace Backend.Tests
             AppDomain noSmtp = AppDomain.CreateDomain("NoSmtp", null, setup);
             noSmtp.DoCallBack(ProcessEmails);
             AppDomain.Unload(noSmtp);
+            File.Delete(setup.ConfigurationFile);
 
             using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
             {
