@@ -65,9 +65,9 @@ namespace Backend.Tests
         private static void AssertPass(Action pass)
         {
             account old;
+            Database.Clear();
             using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
             {
-                Database.Clear();
                 context.BulkCopy(Enumerable.Range(1, 250).Select(i => new account { Username = "user" + i, Email = "user" + i + "@example.com" }));
                 old = context.accounts.First();
                 old.IsBall = 1;
