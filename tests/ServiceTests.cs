@@ -60,8 +60,8 @@ namespace Backend.Tests
             }
         }
 
-        // 250 accounts and one holder since three days: 250 / 100 + 1 = 3 more holders are picked,
-        // the old ball goes to a fourth, and each of them and the old holder gets one mail.
+        // 250 accounts and one holder since three days: 250 / 100 + 1 = 3 holders, so 2 more are
+        // picked, the old ball goes to a third, and each of them and the old holder gets one mail.
         private static void AssertPass(Action pass)
         {
             account old;
@@ -80,7 +80,7 @@ namespace Backend.Tests
             using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
             {
                 List<account> holders = context.accounts.Where(a => a.IsBall == 1).ToList();
-                Assert.Equal(4, holders.Count);
+                Assert.Equal(3, holders.Count);
                 Assert.DoesNotContain(holders, a => a.AccountID == old.AccountID);
                 IEnumerable<string> expected = holders.Select(a => a.Email).Concat(new[] { old.Email }).OrderBy(e => e);
                 Assert.Equal(expected, context.emailqueues.Select(m => m.ToAddress).ToList().OrderBy(e => e));

@@ -111,9 +111,9 @@ namespace WELNOVEL.MuchHonourService
                 if (LBs.Count <= comparer || comparer == 0)
                 {
                     int limit = (int)comparer;
-                    // The bound is inclusive, so it runs limit - LBs.Count + 1 times: with a
-                    // target of 3 and 1 holder, it picks 3 new holders.
-                    for (int i = 0; i <= limit - LBs.Count; i++)
+                    // Runs limit - LBs.Count times: with a target of 3 and 1 holder, it picks 2 new
+                    // holders.
+                    for (int i = 0; i < limit - LBs.Count; i++)
                     {
                         using (WELNOVEL.GreatFreeLoveTooCore.Core.Domain.GreatFreeLoveTooDataContext dc = connection.GetContext())
                         {

@@ -77,9 +77,9 @@ namespace WELNOVEL.GreatFreeLoveTooService {
             // holders; the value is never below 1.
             long minBallHolders = (accountRepository.GetAllAccountsCount() / 100) + 1;
             if ((ballHolders.Count != minBallHolders) || (minBallHolders == 0)) {
-                // The loop runs while bhplus is at most the shortfall, so it adds one more holder
-                // than the gap, and it still adds one when there are more holders than the target.
-                for (int bhplus = 0; bhplus <= minBallHolders - ballHolders.Count; bhplus++) {
+                // The loop runs while bhplus is below the shortfall, so it adds the missing
+                // holders, and none when there are more holders than the target.
+                for (int bhplus = 0; bhplus < minBallHolders - ballHolders.Count; bhplus++) {
                     using (GreatFreeLoveTooDataContext gfltContext = conn.GetContext()) {
                         // Only accounts that are neither holders nor deleted can receive the ball.
                         IEnumerable<account> potentials = gfltContext.accounts.Where(a => a.IsBall == 0 & a.IsDeleted == 0);

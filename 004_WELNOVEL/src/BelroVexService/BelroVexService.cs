@@ -135,9 +135,9 @@ namespace WELNOVEL.BelroVexService
                 {
                     using (GreatFreeLoveTooDataContext ctx = connection.GetContext())
                     {
-                        // With 1 holder and count 3 the loop runs for i = 0, 1 and 2, adding three
-                        // accounts, so the total goes one past count.
-                        for (int i = 0; i <= (count - accounts.Count); i++)
+                        // With 1 holder and count 3 the loop runs for i = 0 and 1, adding two
+                        // accounts, so the total reaches count.
+                        for (int i = 0; i < (count - accounts.Count); i++)
                         {
                             IQueryable<account> tempAccounts = ctx.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == 0);
                             int tempCount = tempAccounts.Count();
