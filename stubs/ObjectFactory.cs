@@ -5,6 +5,7 @@
 //   <StructureMap><DefaultInstance PluginType="Type, Assembly" PluggedType="Type, Assembly" /></StructureMap>
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Xml.Linq;
 
 namespace StructureMap
@@ -14,13 +15,16 @@ namespace StructureMap
         internal readonly List<string> ConfigurationFiles = new List<string>();
 
         /// <summary>
-        /// When true, StructureMap.config in the current folder is read as well.
+        /// When true, StructureMap.config in the program's folder is read as well.
         /// </summary>
         public bool UseDefaultStructureMapConfigFile { get; set; }
 
+        /// <summary>
+        /// A relative file name is taken from the program's folder, not the current one.
+        /// </summary>
         public void AddConfigurationFromXmlFile(string fileName)
         {
-            ConfigurationFiles.Add(fileName);
+            ConfigurationFiles.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName));
         }
     }
 
@@ -35,7 +39,7 @@ namespace StructureMap
             action(expression);
             if (expression.UseDefaultStructureMapConfigFile)
             {
-                expression.ConfigurationFiles.Insert(0, "StructureMap.config");
+                expression.ConfigurationFiles.Insert(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StructureMap.config"));
             }
             _configurationFiles = expression.ConfigurationFiles;
             ResetDefaults();

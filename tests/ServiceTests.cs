@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using LinqToDB;
 using LinqToDB.Data;
@@ -44,6 +45,23 @@ namespace Backend.Tests
         public void GreatFreeLoveTooServicePassesTheExpiredBall()
         {
             AssertPass(() => new GreatFreeLoveTooService().Pass());
+        }
+
+        [Fact]
+        public void ServicesStartOutsideTheirFolder()
+        {
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetTempPath();
+            try
+            {
+                new MuchHonourService().Dispose();
+                new BelroVexService().Dispose();
+                new GreatFreeLoveTooService().Dispose();
+            }
+            finally
+            {
+                Environment.CurrentDirectory = folder;
+            }
         }
 
         [Fact]

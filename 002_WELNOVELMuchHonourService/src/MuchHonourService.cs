@@ -35,7 +35,7 @@ namespace WELNOVEL.MuchHonourService
 
             _configuration = ObjectFactory.GetInstance<IConfiguration>();
 
-            string exePath = Path.Combine(Environment.CurrentDirectory, "WELNOVEL.MuchHonourService.exe");
+            string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WELNOVEL.MuchHonourService.exe");
             Configuration exeConfig = ConfigurationManager.OpenExeConfiguration(exePath);
 
             // The interval setting is in seconds and is scaled to milliseconds; Convert.ToInt16

@@ -48,7 +48,7 @@ namespace WELNOVEL.BelroVexService
             // Get configuration instance
             _configuration = ObjectFactory.GetInstance<IConfiguration>();
 
-            string exePath = Path.Combine(Environment.CurrentDirectory, "WELNOVEL.BelroVexService.exe");
+            string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WELNOVEL.BelroVexService.exe");
             Configuration config = ConfigurationManager.OpenExeConfiguration(exePath);
             // The interval is read in seconds and converted to milliseconds; 30 gives 30000.
             // Convert.ToInt16 caps the setting at 32767 seconds.
