@@ -64,6 +64,26 @@ namespace Backend.Tests
             }
         }
 
+        // An empty database, then one account alone with an expired ball: nobody can take a ball.
+        [Fact]
+        public void GreatFreeLoveTooServicePassesWithNoAccountToTakeTheBall()
+        {
+            Database.Clear();
+            new GreatFreeLoveTooService().Pass();
+            using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
+            {
+                context.Insert(new account { Username = "alone", Email = "alone@example.com", IsBall = 1, RecvBallDate = DateTime.Now.AddDays(-3) });
+            }
+
+            new GreatFreeLoveTooService().Pass();
+
+            using (GreatFreeLoveTooDataContext context = new Connection().GetContext())
+            {
+                Assert.Equal(0, context.accounts.Single().IsBall);
+                Assert.Equal("Your ball has expired", context.emailqueues.Single().Subject);
+            }
+        }
+
         [Fact]
         public void PassedOnNotificationNamesThePreviousHolder()
         {

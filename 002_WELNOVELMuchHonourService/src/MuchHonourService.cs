@@ -127,6 +127,8 @@ namespace WELNOVEL.MuchHonourService
                             int next = new Random().Next(max);
 
                             var newLB = allAccounts.Skip(next).FirstOrDefault();
+                            if (newLB == null)
+                                break;
 
                             newLB.IsBall = 1;
                             newLB.RecvBallDate = DateTime.Now;
@@ -155,6 +157,9 @@ namespace WELNOVEL.MuchHonourService
                             int next = new Random().Next(max);
 
                             var newLB = allAccounts.Skip(next).FirstOrDefault();
+                            // With no other account to take it, the holder keeps the ball.
+                            if (newLB == null)
+                                continue;
 
                             newLB.IsBall = 1;
                             newLB.RecvBallDate = DateTime.Now;

@@ -89,6 +89,7 @@ namespace WELNOVEL.GreatFreeLoveTooService {
                         // when total is 0, in which case FirstOrDefault yields null.
                         int r = random.Next(total);
                         account account = potentials.Skip(r).FirstOrDefault();
+                        if (account == null) break;
                         account.IsBall = 1;
                         account.RecvBallDate = DateTime.Now;
                         accountRepository.SaveAccount(account);
@@ -121,6 +122,8 @@ namespace WELNOVEL.GreatFreeLoveTooService {
                             var random = new Random();
                             int r = random.Next(total);
                             account newBallHolder = potentials.Skip(r).FirstOrDefault();
+                            // With no other account to take it, the expired ball stays with nobody.
+                            if (newBallHolder == null) continue;
                             newBallHolder.IsBall = 1;
                             newBallHolder.RecvBallDate = DateTime.Now;
                             accountRepository.SaveAccount(newBallHolder);

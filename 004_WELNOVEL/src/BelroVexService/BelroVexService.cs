@@ -148,6 +148,8 @@ namespace WELNOVEL.BelroVexService
                             // stays within the candidates.
                             int jump = tran.Next(tempCount);
                             account fromAccount = tempAccounts.Skip(jump).FirstOrDefault();
+                            if (fromAccount == null)
+                                break;
                             fromAccount.IsBall = 1;
                             fromAccount.RecvBallDate = DateTime.Now;
 
@@ -188,6 +190,9 @@ namespace WELNOVEL.BelroVexService
                             Random tran = new Random();
                             int jump = tran.Next(tempCount);
                             account fromAccount = tempAccounts.Skip(jump).FirstOrDefault();
+                            // With no other account to take it, the holder keeps the ball.
+                            if (fromAccount == null)
+                                continue;
                             fromAccount.IsBall = 1;
                             fromAccount.RecvBallDate = DateTime.Now;
 
