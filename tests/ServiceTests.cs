@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using LinqToDB;
 using LinqToDB.Data;
+using StructureMap;
+using WELNOVEL.GreatFreeLoveTooCore.Core.DataAccess;
 using WELNOVEL.GreatFreeLoveTooCore.Core.DataAccess.Impl;
 using WELNOVEL.GreatFreeLoveTooCore.Core.Domain;
 using WELNOVEL.GreatFreeLoveTooCore.Core.Impl;
@@ -82,6 +84,42 @@ namespace Backend.Tests
                 Assert.Equal(0, context.accounts.Single().IsBall);
                 Assert.Equal("Your ball has expired", context.emailqueues.Single().Subject);
             }
+        }
+
+        // A pass that fails, as on a lost database connection, is written to the event log as an error.
+        [Fact]
+        public void FailedPassIsRecordedInTheEventLog()
+        {
+            string eventLog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + eventLog);
+            try
+            {
+                MuchHonourService muchHonour = new MuchHonourService();
+                BelroVexService belroVex = new BelroVexService();
+                GreatFreeLoveTooService greatFreeLoveToo = new GreatFreeLoveTooService();
+                ObjectFactory.Inject(typeof(IAccountRepository), new LostAccountRepository());
+                muchHonour.Pass();
+                belroVex.Pass();
+                greatFreeLoveToo.Pass();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+                ObjectFactory.ResetDefaults();
+            }
+
+            string[] entries = Directory.GetFiles(eventLog, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText).ToArray();
+            foreach (string source in new[] { "MuchHonourService", "BelroVexService", "GreatFreeLoveTooService" })
+            {
+                Assert.Contains(entries, e => e.Contains("Source: " + source) && e.Contains("EntryType: 1") && e.Contains("connection lost"));
+            }
+        }
+
+        private class LostAccountRepository : IAccountRepository
+        {
+            public List<account> GetAccountsByIsBall() { throw new InvalidOperationException("connection lost"); }
+            public long GetAllAccountsCount() { throw new InvalidOperationException("connection lost"); }
+            public void SaveAccount(account account) { throw new InvalidOperationException("connection lost"); }
         }
 
         [Fact]

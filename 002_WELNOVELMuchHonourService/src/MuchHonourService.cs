@@ -183,7 +183,10 @@ namespace WELNOVEL.MuchHonourService
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                EventLog.WriteEntry("MuchHonourService", ex.ToString(), EventLogEntryType.Error);
+            }
             finally
             {
                 // Always clears isChecking, even when the pass throws, so later ticks can start a

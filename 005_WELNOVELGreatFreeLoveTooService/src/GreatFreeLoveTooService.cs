@@ -68,84 +68,88 @@ namespace WELNOVEL.GreatFreeLoveTooService {
         }
 
         protected void DoPassFreeTo() {
-            Connection conn = new Connection();
-            IAccountRepository accountRepository = ObjectFactory.GetInstance<IAccountRepository>();
-            IEmail email = ObjectFactory.GetInstance<IEmail>();
+            try {
+                Connection conn = new Connection();
+                IAccountRepository accountRepository = ObjectFactory.GetInstance<IAccountRepository>();
+                IEmail email = ObjectFactory.GetInstance<IEmail>();
 
-            List<account> ballHolders = accountRepository.GetAccountsByIsBall();
-            // One holder per full hundred accounts plus one, so 250 accounts give 2 + 1 = 3
-            // holders; the value is never below 1.
-            long minBallHolders = (accountRepository.GetAllAccountsCount() / 100) + 1;
-            if ((ballHolders.Count != minBallHolders) || (minBallHolders == 0)) {
-                // The loop runs while bhplus is below the shortfall, so it adds the missing
-                // holders, and none when there are more holders than the target.
-                for (int bhplus = 0; bhplus < minBallHolders - ballHolders.Count; bhplus++) {
-                    using (GreatFreeLoveTooDataContext gfltContext = conn.GetContext()) {
-                        // Only accounts that are neither holders nor deleted can receive the ball.
-                        IEnumerable<account> potentials = gfltContext.accounts.Where(a => a.IsBall == 0 & a.IsDeleted == 0);
-                        int total = potentials.Count();
-                        Random random = new Random();
-                        // Random.Next(total) returns a value from 0 up to total minus one, and 0
-                        // when total is 0, in which case FirstOrDefault yields null.
-                        int r = random.Next(total);
-                        account account = potentials.Skip(r).FirstOrDefault();
-                        if (account == null) break;
-                        account.IsBall = 1;
-                        account.RecvBallDate = DateTime.Now;
-                        accountRepository.SaveAccount(account);
-                        email.SendIsBallNotification(account.Email);
-                    }
-                }
-            }
-            // Walks the holders list read at the start of the run, so holders added just above are
-            // not checked in this pass.
-            using (List<account>.Enumerator list = ballHolders.GetEnumerator()) {
-                while (list.MoveNext()) {
-                    var account = list.Current;
-                    // A holder with no receive date gets one now, which starts their allowed time
-                    // from this run.
-                    if (account.RecvBallDate == null) {
-                        account.RecvBallDate = DateTime.Now;
-                        accountRepository.SaveAccount(account);
-                        email.SendIsBallNotification(account.Email);
-                    }
-                    // A holder whose ball is older than the allowed hours passes it on, so with 48
-                    // hours a ball received two days and one minute ago is passed.
-                    if (account.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(Settings.Default.PassGreatFreeLoveToTimeAllowed_Hours))) {
+                List<account> ballHolders = accountRepository.GetAccountsByIsBall();
+                // One holder per full hundred accounts plus one, so 250 accounts give 2 + 1 = 3
+                // holders; the value is never below 1.
+                long minBallHolders = (accountRepository.GetAllAccountsCount() / 100) + 1;
+                if ((ballHolders.Count != minBallHolders) || (minBallHolders == 0)) {
+                    // The loop runs while bhplus is below the shortfall, so it adds the missing
+                    // holders, and none when there are more holders than the target.
+                    for (int bhplus = 0; bhplus < minBallHolders - ballHolders.Count; bhplus++) {
                         using (GreatFreeLoveTooDataContext gfltContext = conn.GetContext()) {
-                            account.IsBall = 0;
-                            accountRepository.SaveAccount(account);
-                            email.SendIsBallExpiredNotification(account.Email);
-                            IEnumerable<account> potentials =
-                                gfltContext.accounts.Where(a => a.IsBall == 0 & a.IsDeleted == 0 & a.AccountID != account.AccountID);
+                            // Only accounts that are neither holders nor deleted can receive the ball.
+                            IEnumerable<account> potentials = gfltContext.accounts.Where(a => a.IsBall == 0 & a.IsDeleted == 0);
                             int total = potentials.Count();
-                            var random = new Random();
+                            Random random = new Random();
+                            // Random.Next(total) returns a value from 0 up to total minus one, and 0
+                            // when total is 0, in which case FirstOrDefault yields null.
                             int r = random.Next(total);
-                            account newBallHolder = potentials.Skip(r).FirstOrDefault();
-                            // With no other account to take it, the expired ball stays with nobody.
-                            if (newBallHolder == null) continue;
-                            newBallHolder.IsBall = 1;
-                            newBallHolder.RecvBallDate = DateTime.Now;
-                            accountRepository.SaveAccount(newBallHolder);
-                            email.SendIsBallNotification(account, newBallHolder.Email);
-                            /*** Log to EventLog ***/
-                            EventLog eLog = new EventLog();
-                            string eMessage = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " +
-                                              newBallHolder.Username + "(ID: " + newBallHolder.AccountID + ") at " + DateTime.Now.ToShortDateString() +
-                                              " " + DateTime.Now.ToShortTimeString();
-                            eLog.Source = "GreatFreeLoveTooService";
-                            eLog.WriteEntry(eMessage);
+                            account account = potentials.Skip(r).FirstOrDefault();
+                            if (account == null) break;
+                            account.IsBall = 1;
+                            account.RecvBallDate = DateTime.Now;
+                            accountRepository.SaveAccount(account);
+                            email.SendIsBallNotification(account.Email);
                         }
                     }
                 }
+                // Walks the holders list read at the start of the run, so holders added just above are
+                // not checked in this pass.
+                using (List<account>.Enumerator list = ballHolders.GetEnumerator()) {
+                    while (list.MoveNext()) {
+                        var account = list.Current;
+                        // A holder with no receive date gets one now, which starts their allowed time
+                        // from this run.
+                        if (account.RecvBallDate == null) {
+                            account.RecvBallDate = DateTime.Now;
+                            accountRepository.SaveAccount(account);
+                            email.SendIsBallNotification(account.Email);
+                        }
+                        // A holder whose ball is older than the allowed hours passes it on, so with 48
+                        // hours a ball received two days and one minute ago is passed.
+                        if (account.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(Settings.Default.PassGreatFreeLoveToTimeAllowed_Hours))) {
+                            using (GreatFreeLoveTooDataContext gfltContext = conn.GetContext()) {
+                                account.IsBall = 0;
+                                accountRepository.SaveAccount(account);
+                                email.SendIsBallExpiredNotification(account.Email);
+                                IEnumerable<account> potentials =
+                                    gfltContext.accounts.Where(a => a.IsBall == 0 & a.IsDeleted == 0 & a.AccountID != account.AccountID);
+                                int total = potentials.Count();
+                                var random = new Random();
+                                int r = random.Next(total);
+                                account newBallHolder = potentials.Skip(r).FirstOrDefault();
+                                // With no other account to take it, the expired ball stays with nobody.
+                                if (newBallHolder == null) continue;
+                                newBallHolder.IsBall = 1;
+                                newBallHolder.RecvBallDate = DateTime.Now;
+                                accountRepository.SaveAccount(newBallHolder);
+                                email.SendIsBallNotification(account, newBallHolder.Email);
+                                /*** Log to EventLog ***/
+                                EventLog eLog = new EventLog();
+                                string eMessage = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " +
+                                                  newBallHolder.Username + "(ID: " + newBallHolder.AccountID + ") at " + DateTime.Now.ToShortDateString() +
+                                                  " " + DateTime.Now.ToShortTimeString();
+                                eLog.Source = "GreatFreeLoveTooService";
+                                eLog.WriteEntry(eMessage);
+                            }
+                        }
+                    }
+                }
+            } catch (Exception ex) {
+                EventLog.WriteEntry("GreatFreeLoveTooService", ex.ToString(), EventLogEntryType.Error);
+            } finally {
+                // Clears the flag so the next tick can start a new pass, also when the pass fails.
+                Lock.AcquireWriterLock(-1);
+                {
+                    isChecking = false;
+                }
+                Lock.ReleaseWriterLock();
             }
-            // Clears the flag so the next tick can start a new pass; this runs only when the pass
-            // reaches the end.
-            Lock.AcquireWriterLock(-1);
-            {
-                isChecking = false;
-            }
-            Lock.ReleaseWriterLock();
         }
 
         protected bool isConnectionAvailable() {

@@ -220,8 +220,9 @@ namespace WELNOVEL.BelroVexService
                         
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                EventLog.WriteEntry("BelroVexService", ex.ToString(), EventLogEntryType.Error);
             }
 
             // Clears the flag after the try block, so a run that fails still allows the next tick
