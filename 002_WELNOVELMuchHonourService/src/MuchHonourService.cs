@@ -206,9 +206,9 @@ namespace WELNOVEL.MuchHonourService
 
             try
             {
-                // Waits at most 10 ms for a reply; any failure or exception counts as no
-                // connection.
-                PingReply reply = ping.Send("google.com", 10);
+                // Waits for a reply up to Ping's default timeout; any failure or exception counts
+                // as no connection.
+                PingReply reply = ping.Send("google.com");
                 if (reply.Status.ToString().ToLower() == "success")
                     retVal = true;
             }

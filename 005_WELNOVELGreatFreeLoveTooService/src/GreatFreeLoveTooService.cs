@@ -156,9 +156,9 @@ namespace WELNOVEL.GreatFreeLoveTooService {
             bool isConnected = false;
             var pingSender = new Ping();
             try {
-                // One ping with a 10 ms timeout; any failure or exception counts as offline and
-                // skips the tick.
-                PingReply reply = pingSender.Send("google.com", 10);
+                // One ping with Ping's default timeout; any failure or exception counts as offline
+                // and skips the tick.
+                PingReply reply = pingSender.Send("google.com");
                 if (reply.Status == IPStatus.Success) isConnected = true;
             } catch (Exception) {
                 isConnected = false;

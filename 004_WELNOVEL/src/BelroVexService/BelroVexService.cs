@@ -236,8 +236,8 @@ namespace WELNOVEL.BelroVexService
         #region Checking Availability of internet connection
 
         /// <summary>
-        /// Sends one ping with a 10 ms timeout; any failure or slower reply counts as offline, and
-        /// that tick is skipped.
+        /// Sends one ping with Ping's default timeout; any failure or slower reply counts as
+        /// offline, and that tick is skipped.
         /// </summary>
         protected bool isConnectionAvailable()
         {
@@ -245,7 +245,7 @@ namespace WELNOVEL.BelroVexService
             Ping ping = new Ping();
             try
             {
-                PingReply pingResult = ping.Send("google.com", 10);
+                PingReply pingResult = ping.Send("google.com");
                 if (pingResult.Status == IPStatus.Success)
                     isOnline = true;
             }
