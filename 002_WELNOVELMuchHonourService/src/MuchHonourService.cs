@@ -65,17 +65,12 @@ namespace WELNOVEL.MuchHonourService
         {
             if (isConnectionAvailable())
             {
-                // The reader lock guards the isChecking read; it is released before the writer
-                // lock is taken, because a thread holding a reader lock cannot simply take the
-                // writer lock.
-                Lock.AcquireReaderLock(Timeout.Infinite);
+                // The writer lock guards both the isChecking read and its setting, so two ticks
+                // cannot both see false and start two passes.
+                Lock.AcquireWriterLock(Timeout.Infinite);
 
                 if (!isChecking)
                 {
-                    Lock.ReleaseReaderLock();
-
-                    Lock.AcquireWriterLock(Timeout.Infinite);
-
                     // Set before the worker starts, so later ticks skip while a pass is still
                     // running.
                     isChecking = true;
@@ -89,7 +84,7 @@ namespace WELNOVEL.MuchHonourService
                     _workerThread.Start();
                 }
                 else
-                    Lock.ReleaseReaderLock();
+                    Lock.ReleaseWriterLock();
             }
         }
 

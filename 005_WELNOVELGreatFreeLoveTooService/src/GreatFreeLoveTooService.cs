@@ -47,21 +47,17 @@ namespace WELNOVEL.GreatFreeLoveTooService {
 
         private void _timerPassFreeLoveTo_Tick(object sender, EventArgs e) {
             if (isConnectionAvailable()) {
-                // Checks the flag under a read lock and upgrades to a write lock to set it, so
-                // that at most one pass runs at a time while ticks keep arriving.
-                Lock.AcquireReaderLock(-1);
+                // Checks and sets the flag under one write lock, so that at most one pass runs at
+                // a time while ticks keep arriving.
+                Lock.AcquireWriterLock(-1);
                 {
                     if (!isChecking) {
-                        Lock.ReleaseReaderLock();
-                        Lock.AcquireWriterLock(-1);
-                        {
-                            isChecking = true;
-                        }
+                        isChecking = true;
                         Lock.ReleaseWriterLock();
                         // The pass runs on its own thread so the timer callback returns quickly.
                         new Thread(DoPassFreeTo) { Name = "DoPassFreeTo", Priority = ThreadPriority.BelowNormal }.Start();
                     } else {
-                        Lock.ReleaseReaderLock();
+                        Lock.ReleaseWriterLock();
                     }
                 }
             }

@@ -86,15 +86,12 @@ namespace WELNOVEL.BelroVexService
             // if connection available, start a pass run unless one is already going.
             if (isConnectionAvailable())
             {
-                // The reader lock is released before the writer lock is taken, so two ticks can
-                // both see false in that gap and start two runs.
-                Lock.AcquireReaderLock(Timeout.Infinite);
+                // The writer lock is held from the read to the setting of the flag, so two ticks
+                // cannot both see false and start two runs.
+                Lock.AcquireWriterLock(Timeout.Infinite);
 
                 if (!isChecking)
                 {
-                    Lock.ReleaseReaderLock();
-                    Lock.AcquireWriterLock(Timeout.Infinite);
-
                     isChecking = true;
 
                     Lock.ReleaseWriterLock();
@@ -104,7 +101,7 @@ namespace WELNOVEL.BelroVexService
                     thread.Start();
                 }
                 else
-                    Lock.ReleaseReaderLock();
+                    Lock.ReleaseWriterLock();
             }
         }
         #endregion
