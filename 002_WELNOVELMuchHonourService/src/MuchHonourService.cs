@@ -174,6 +174,7 @@ namespace WELNOVEL.MuchHonourService
                             string message = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " + newLB.Username + "(ID: " + newLB.AccountID + ") at " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
                             log.Source = "MuchHonourService";
                             log.WriteEntry(message);
+                            log.Dispose();
                         }
                     }
                 }
@@ -212,6 +213,7 @@ namespace WELNOVEL.MuchHonourService
                 retVal = false;
             }
 
+            ping.Dispose();
             return retVal;
         }
 

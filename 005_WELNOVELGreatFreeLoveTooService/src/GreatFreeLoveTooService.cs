@@ -132,6 +132,7 @@ namespace WELNOVEL.GreatFreeLoveTooService {
                                                   " " + DateTime.Now.ToShortTimeString();
                                 eLog.Source = "GreatFreeLoveTooService";
                                 eLog.WriteEntry(eMessage);
+                                eLog.Dispose();
                             }
                         }
                     }
@@ -159,6 +160,7 @@ namespace WELNOVEL.GreatFreeLoveTooService {
             } catch (Exception) {
                 isConnected = false;
             }
+            pingSender.Dispose();
             return isConnected;
         }
     }

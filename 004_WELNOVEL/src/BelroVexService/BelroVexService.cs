@@ -211,6 +211,7 @@ namespace WELNOVEL.BelroVexService
                             string eventDetails = "BelroVex Auto Pass: From " + acc.Username + "(ID: " + acc.AccountID + ") To " + fromAccount.Username + "(ID: " + fromAccount.AccountID + ") at " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
                             eventLog.Source = "BelroVexService";
                             eventLog.WriteEntry(eventDetails);
+                            eventLog.Dispose();
                                 
                         }
                     }
@@ -250,6 +251,7 @@ namespace WELNOVEL.BelroVexService
             {
                 isOnline = false;
             }
+            ping.Dispose();
             return isOnline;
         }
         #endregion
