@@ -109,6 +109,7 @@ namespace Backend.Tests
             }
 
             string[] entries = Directory.GetFiles(eventLog, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText).ToArray();
+            Directory.Delete(eventLog, true);
             foreach (string source in new[] { "MuchHonourService", "BelroVexService", "GreatFreeLoveTooService" })
             {
                 Assert.Contains(entries, e => e.Contains("Source: " + source) && e.Contains("EntryType: 1") && e.Contains("connection lost"));
