@@ -19,12 +19,9 @@ namespace StructureMap
         /// </summary>
         public bool UseDefaultStructureMapConfigFile { get; set; }
 
-        /// <summary>
-        /// A relative file name is taken from the program's folder, not the current one.
-        /// </summary>
         public void AddConfigurationFromXmlFile(string fileName)
         {
-            ConfigurationFiles.Add(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName));
+            ConfigurationFiles.Add(fileName);
         }
     }
 
@@ -39,7 +36,7 @@ namespace StructureMap
             action(expression);
             if (expression.UseDefaultStructureMapConfigFile)
             {
-                expression.ConfigurationFiles.Insert(0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StructureMap.config"));
+                expression.ConfigurationFiles.Insert(0, "StructureMap.config");
             }
             _configurationFiles = expression.ConfigurationFiles;
             ResetDefaults();
@@ -56,7 +53,8 @@ namespace StructureMap
         }
 
         /// <summary>
-        /// Drops injected instances: the defaults are those of the configuration files again.
+        /// Drops injected instances: the defaults are those of the configuration files again. A
+        /// relative file name is taken from the program's folder, not the current one.
         /// </summary>
         public static void ResetDefaults()
         {
@@ -64,7 +62,7 @@ namespace StructureMap
             {
                 foreach (string file in _configurationFiles)
                 {
-                    foreach (XElement instance in XDocument.Load(file).Root.Elements("DefaultInstance"))
+                    foreach (XElement instance in XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file)).Root.Elements("DefaultInstance"))
                     {
                         x.For(Type.GetType((string)instance.Attribute("PluginType"), true))
                             .Use(Type.GetType((string)instance.Attribute("PluggedType"), true));
