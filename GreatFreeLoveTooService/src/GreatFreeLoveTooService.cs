@@ -49,16 +49,14 @@ namespace WELNOVEL.GreatFreeLoveTooService {
             if (isConnectionAvailable()) {
                 // Checks and sets the flag under one write lock, so that at most one pass runs at
                 // a time while ticks keep arriving.
-                Lock.AcquireWriterLock(-1);
-                {
-                    if (!isChecking) {
-                        isChecking = true;
-                        Lock.ReleaseWriterLock();
-                        // The pass runs on its own thread so the timer callback returns quickly.
-                        new Thread(DoPassFreeTo) { Name = "DoPassFreeTo", Priority = ThreadPriority.BelowNormal }.Start();
-                    } else {
-                        Lock.ReleaseWriterLock();
-                    }
+                Lock.AcquireWriterLock(Timeout.Infinite);
+                if (!isChecking) {
+                    isChecking = true;
+                    Lock.ReleaseWriterLock();
+                    // The pass runs on its own thread so the timer callback returns quickly.
+                    new Thread(DoPassFreeTo) { Name = "DoPassFreeTo", Priority = ThreadPriority.BelowNormal }.Start();
+                } else {
+                    Lock.ReleaseWriterLock();
                 }
             }
         }
@@ -79,7 +77,7 @@ namespace WELNOVEL.GreatFreeLoveTooService {
                     for (int bhplus = 0; bhplus < minBallHolders - ballHolders.Count; bhplus++) {
                         using (GreatFreeLoveTooDataContext gfltContext = conn.GetContext()) {
                             // Only accounts that are neither holders nor deleted can receive the ball.
-                            IEnumerable<account> potentials = gfltContext.accounts.Where(a => a.IsBall == 0 & a.IsDeleted == 0);
+                            IEnumerable<account> potentials = gfltContext.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == 0);
                             int total = potentials.Count();
                             Random random = new Random();
                             // Random.Next(total) returns a value from 0 up to total minus one, and 0
@@ -96,44 +94,41 @@ namespace WELNOVEL.GreatFreeLoveTooService {
                 }
                 // Walks the holders list read at the start of the run, so holders added just above are
                 // not checked in this pass.
-                using (List<account>.Enumerator list = ballHolders.GetEnumerator()) {
-                    while (list.MoveNext()) {
-                        var account = list.Current;
-                        // A holder with no receive date gets one now, which starts their allowed time
-                        // from this run.
-                        if (account.RecvBallDate == null) {
-                            account.RecvBallDate = DateTime.Now;
+                foreach (account account in ballHolders) {
+                    // A holder with no receive date gets one now, which starts their allowed time
+                    // from this run.
+                    if (account.RecvBallDate == null) {
+                        account.RecvBallDate = DateTime.Now;
+                        accountRepository.SaveAccount(account);
+                        email.SendIsBallNotification(account.Email);
+                    }
+                    // A holder whose ball is older than the allowed hours passes it on, so with 48
+                    // hours a ball received two days and one minute ago is passed.
+                    if (account.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(Settings.Default.PassGreatFreeLoveToTimeAllowed_Hours))) {
+                        using (GreatFreeLoveTooDataContext gfltContext = conn.GetContext()) {
+                            account.IsBall = 0;
                             accountRepository.SaveAccount(account);
-                            email.SendIsBallNotification(account.Email);
-                        }
-                        // A holder whose ball is older than the allowed hours passes it on, so with 48
-                        // hours a ball received two days and one minute ago is passed.
-                        if (account.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(Settings.Default.PassGreatFreeLoveToTimeAllowed_Hours))) {
-                            using (GreatFreeLoveTooDataContext gfltContext = conn.GetContext()) {
-                                account.IsBall = 0;
-                                accountRepository.SaveAccount(account);
-                                email.SendIsBallExpiredNotification(account.Email);
-                                IEnumerable<account> potentials =
-                                    gfltContext.accounts.Where(a => a.IsBall == 0 & a.IsDeleted == 0 & a.AccountID != account.AccountID);
-                                int total = potentials.Count();
-                                var random = new Random();
-                                int r = random.Next(total);
-                                account newBallHolder = potentials.Skip(r).FirstOrDefault();
-                                // With no other account to take it, the expired ball stays with nobody.
-                                if (newBallHolder == null) continue;
-                                newBallHolder.IsBall = 1;
-                                newBallHolder.RecvBallDate = DateTime.Now;
-                                accountRepository.SaveAccount(newBallHolder);
-                                email.SendIsBallNotification(account, newBallHolder.Email);
-                                /*** Log to EventLog ***/
-                                EventLog eLog = new EventLog();
-                                string eMessage = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " +
-                                                  newBallHolder.Username + "(ID: " + newBallHolder.AccountID + ") at " + DateTime.Now.ToShortDateString() +
-                                                  " " + DateTime.Now.ToShortTimeString();
-                                eLog.Source = "GreatFreeLoveTooService";
-                                eLog.WriteEntry(eMessage);
-                                eLog.Dispose();
-                            }
+                            email.SendIsBallExpiredNotification(account.Email);
+                            IEnumerable<account> potentials =
+                                gfltContext.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == 0 && a.AccountID != account.AccountID);
+                            int total = potentials.Count();
+                            var random = new Random();
+                            int r = random.Next(total);
+                            account newBallHolder = potentials.Skip(r).FirstOrDefault();
+                            // With no other account to take it, the expired ball stays with nobody.
+                            if (newBallHolder == null) continue;
+                            newBallHolder.IsBall = 1;
+                            newBallHolder.RecvBallDate = DateTime.Now;
+                            accountRepository.SaveAccount(newBallHolder);
+                            email.SendIsBallNotification(account, newBallHolder.Email);
+                            /*** Log to EventLog ***/
+                            EventLog eLog = new EventLog();
+                            string eMessage = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " +
+                                              newBallHolder.Username + "(ID: " + newBallHolder.AccountID + ") at " + DateTime.Now.ToShortDateString() +
+                                              " " + DateTime.Now.ToShortTimeString();
+                            eLog.Source = "GreatFreeLoveTooService";
+                            eLog.WriteEntry(eMessage);
+                            eLog.Dispose();
                         }
                     }
                 }
@@ -141,10 +136,8 @@ namespace WELNOVEL.GreatFreeLoveTooService {
                 EventLog.WriteEntry("GreatFreeLoveTooService", ex.ToString(), EventLogEntryType.Error);
             } finally {
                 // Clears the flag so the next tick can start a new pass, also when the pass fails.
-                Lock.AcquireWriterLock(-1);
-                {
-                    isChecking = false;
-                }
+                Lock.AcquireWriterLock(Timeout.Infinite);
+                isChecking = false;
                 Lock.ReleaseWriterLock();
             }
         }
