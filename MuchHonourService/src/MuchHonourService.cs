@@ -95,20 +95,19 @@ namespace WELNOVEL.MuchHonourService
                 Connection connection = new Connection();
                 IAccountRepository accountRepo = ObjectFactory.GetInstance<IAccountRepository>();
                 IEmail email = ObjectFactory.GetInstance<IEmail>();
-                IList<WELNOVEL.GreatFreeLoveTooCore.Core.Domain.account> LBs = accountRepo.GetAccountsByIsBall();
+                IList<WELNOVEL.GreatFreeLoveTooCore.Core.Domain.account> ballHolders = accountRepo.GetAccountsByIsBall();
 
                 long accCount = accountRepo.GetAllAccountsCount();
 
                 // Target holder count is one per hundred accounts plus one: for example, 250
                 // accounts give 250 / 100 + 1 = 3.
-                long comparer = accCount / 100 + 1;
+                long minBallHolders = accCount / 100 + 1;
 
-                if (LBs.Count <= comparer || comparer == 0)
+                if (ballHolders.Count <= minBallHolders || minBallHolders == 0)
                 {
-                    int limit = (int)comparer;
-                    // Runs limit - LBs.Count times: with a target of 3 and 1 holder, it picks 2 new
-                    // holders.
-                    for (int i = 0; i < limit - LBs.Count; i++)
+                    // Runs minBallHolders - ballHolders.Count times: with a target of 3 and 1 holder, it
+                    // picks 2 new holders.
+                    for (int i = 0; i < minBallHolders - ballHolders.Count; i++)
                     {
                         using (WELNOVEL.GreatFreeLoveTooCore.Core.Domain.GreatFreeLoveTooDataContext dc = connection.GetContext())
                         {
@@ -121,24 +120,22 @@ namespace WELNOVEL.MuchHonourService
                             // existing row whenever max is at least 1.
                             int next = new Random().Next(max);
 
-                            var newLB = allAccounts.Skip(next).FirstOrDefault();
-                            if (newLB == null)
+                            var newBallHolder = allAccounts.Skip(next).FirstOrDefault();
+                            if (newBallHolder == null)
                                 break;
 
-                            newLB.IsBall = 1;
-                            newLB.RecvBallDate = DateTime.Now;
+                            newBallHolder.IsBall = 1;
+                            newBallHolder.RecvBallDate = DateTime.Now;
 
-                            accountRepo.SaveAccount(newLB);
+                            accountRepo.SaveAccount(newBallHolder);
 
-                            email.SendIsBallNotification(newLB.Email);
+                            email.SendIsBallNotification(newBallHolder.Email);
                         }
                     }
                 }
 
-                foreach (var account in LBs)
+                foreach (var account in ballHolders)
                 {
-                    var LBDate = account.RecvBallDate;
-
                     // A holder has expired once RecvBallDate is more than the allowed number of
                     // hours before now.
                     if (account.RecvBallDate < DateTime.Now.AddHours(-Convert.ToInt16(_configuration.PassGreatFreeLoveToTimeAllowed_Hours)))
@@ -151,19 +148,19 @@ namespace WELNOVEL.MuchHonourService
                             int max = allAccounts.Count();
                             int next = new Random().Next(max);
 
-                            var newLB = allAccounts.Skip(next).FirstOrDefault();
+                            var newBallHolder = allAccounts.Skip(next).FirstOrDefault();
                             // With no other account to take it, the holder keeps the ball.
-                            if (newLB == null)
+                            if (newBallHolder == null)
                                 continue;
 
-                            newLB.IsBall = 1;
-                            newLB.RecvBallDate = DateTime.Now;
+                            newBallHolder.IsBall = 1;
+                            newBallHolder.RecvBallDate = DateTime.Now;
 
                             // The new holder is saved before the old one is cleared, so at least
                             // one holder exists between the two saves.
-                            accountRepo.SaveAccount(newLB);
+                            accountRepo.SaveAccount(newBallHolder);
 
-                            email.SendIsBallNotification(account, newLB.Email);
+                            email.SendIsBallNotification(account, newBallHolder.Email);
 
                             account.IsBall = 0;
                             accountRepo.SaveAccount(account);
@@ -171,7 +168,7 @@ namespace WELNOVEL.MuchHonourService
                             email.SendIsBallExpiredNotification(account.Email);
 
                             EventLog log = new EventLog();
-                            string message = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " + newLB.Username + "(ID: " + newLB.AccountID + ") at " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
+                            string message = "Great3Love2 Auto Pass: From " + account.Username + "(ID: " + account.AccountID + ") To " + newBallHolder.Username + "(ID: " + newBallHolder.AccountID + ") at " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
                             log.Source = "MuchHonourService";
                             log.WriteEntry(message);
                             log.Dispose();
