@@ -140,20 +140,20 @@ namespace WELNOVEL.BelroVexService
                             int tempCount = tempAccounts.Count();
                             // A new Random each pass is seeded from the clock, so passes close
                             // together can pick the same index.
-                            Random tran = new Random();
+                            Random random = new Random();
                             // Next(tempCount) returns a value from 0 to tempCount - 1, so Skip
                             // stays within the candidates.
-                            int jump = tran.Next(tempCount);
-                            account fromAccount = tempAccounts.Skip(jump).FirstOrDefault();
-                            if (fromAccount == null)
+                            int jump = random.Next(tempCount);
+                            account newBallHolder = tempAccounts.Skip(jump).FirstOrDefault();
+                            if (newBallHolder == null)
                                 break;
-                            fromAccount.IsBall = 1;
-                            fromAccount.RecvBallDate = DateTime.Now;
+                            newBallHolder.IsBall = 1;
+                            newBallHolder.RecvBallDate = DateTime.Now;
 
-                            _repository.SaveAccount(fromAccount);
+                            _repository.SaveAccount(newBallHolder);
 
                             // send email
-                            _email.SendIsBallNotification(fromAccount.Email);
+                            _email.SendIsBallNotification(newBallHolder.Email);
                         }
                     }
                 }
@@ -184,19 +184,19 @@ namespace WELNOVEL.BelroVexService
                             IQueryable<account> tempAccounts = ctx.accounts.Where(a => a.IsBall == 0 && a.IsDeleted == 0 && a.AccountID != acc.AccountID);
                             int tempCount = tempAccounts.Count();
 
-                            Random tran = new Random();
-                            int jump = tran.Next(tempCount);
-                            account fromAccount = tempAccounts.Skip(jump).FirstOrDefault();
+                            Random random = new Random();
+                            int jump = random.Next(tempCount);
+                            account newBallHolder = tempAccounts.Skip(jump).FirstOrDefault();
                             // With no other account to take it, the holder keeps the ball.
-                            if (fromAccount == null)
+                            if (newBallHolder == null)
                                 continue;
-                            fromAccount.IsBall = 1;
-                            fromAccount.RecvBallDate = DateTime.Now;
+                            newBallHolder.IsBall = 1;
+                            newBallHolder.RecvBallDate = DateTime.Now;
 
-                            _repository.SaveAccount(fromAccount);
+                            _repository.SaveAccount(newBallHolder);
 
                             // send email
-                            _email.SendIsBallNotification(acc, fromAccount.Email);
+                            _email.SendIsBallNotification(acc, newBallHolder.Email);
 
                             // The new holder is saved before the old holder is cleared, so an
                             // exception between the two saves leaves both holding the ball rather
@@ -208,7 +208,7 @@ namespace WELNOVEL.BelroVexService
                             _email.SendIsBallExpiredNotification(acc.Email);
 
                             EventLog eventLog = new EventLog();
-                            string eventDetails = "BelroVex Auto Pass: From " + acc.Username + "(ID: " + acc.AccountID + ") To " + fromAccount.Username + "(ID: " + fromAccount.AccountID + ") at " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
+                            string eventDetails = "BelroVex Auto Pass: From " + acc.Username + "(ID: " + acc.AccountID + ") To " + newBallHolder.Username + "(ID: " + newBallHolder.AccountID + ") at " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
                             eventLog.Source = "BelroVexService";
                             eventLog.WriteEntry(eventDetails);
                             eventLog.Dispose();
